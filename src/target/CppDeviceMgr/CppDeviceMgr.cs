@@ -1,0 +1,71 @@
+using CppDeviceMgr;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using DeviceMgr;
+
+internal static unsafe partial class Module1
+{
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern void* @new(uint __ul);
+
+    [SuppressUnmanagedCodeSecurity]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
+    internal static extern void delete(void* p0);
+
+    internal static std.StdDeviceVector* ConvertDiscoverStateToNative(void* stateObject)
+    {
+        var discoverState = (DiscoverState)CommonManaged.ToManagedObject(stateObject);
+        CommonManaged.FreeNativeHandle(discoverState.m_NativeHandle);
+        return DiscoverState.ToNative(discoverState.m_Discover.EndSearchLocal(discoverState.m_AsyncResult));
+    }
+
+    internal static std.StdResultVector* ConvertOperationStateToNative(void* stateObject)
+    {
+        var operationState = (OperationState)CommonManaged.ToManagedObject(stateObject);
+        CommonManaged.FreeNativeHandle(stateObject);
+        return CommonManaged.ToNative(operationState.m_OperationMgr.EndOperation(operationState.m_AsyncResult));
+    }
+
+    internal static void DiscoverProgressCallback(int progress, void* stateObject)
+    {
+    }
+
+    internal static Result* ConvertUpgradeStateToNative(void* stateObject)
+    {
+        var upgradeState = (UpgradeState)CommonManaged.ToManagedObject(stateObject);
+        CommonManaged.FreeNativeHandle(stateObject);
+        DeviceMgr.Result privateException = null;
+        upgradeState.m_Upgrade.EndUpgrade(upgradeState.m_AsyncResult, ref privateException);
+        if (privateException != null)
+        {
+            Result* nativeResult = null;
+            var ptr = (Result*)@new(72u);
+            var flag = false;
+            try
+            {
+                if (ptr != null)
+                {
+                    nativeResult = aat(ptr);
+                }
+
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    delete(ptr);
+                }
+            }
+
+            CommonManaged.ToNative(privateException, nativeResult);
+            return nativeResult;
+        }
+
+        return null;
+    }
+}
