@@ -3,6 +3,9 @@ namespace std
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 28)]
     internal struct StdString
     {
+        public unsafe sbyte*    m_Text;
+        public uint             m_Length;
+
         [System.Runtime.CompilerServices.SpecialName]
         public static unsafe void CopyFrom(StdString* target, StdString* source)
         {
@@ -14,6 +17,20 @@ namespace std
         {
             Module1.DestroyStdString(target);
         }
+    }
+
+    internal struct StdDeviceVector
+    {
+        public unsafe DiscoveredDevice* m_First;
+        public uint                     m_Size;
+        public uint                     m_Capacity;
+    }
+
+    internal struct StdResultVector
+    {
+        public unsafe Result*           m_First;
+        public uint                     m_Size;
+        public uint                     m_Capacity;
     }
 
     internal struct NativeCopyable

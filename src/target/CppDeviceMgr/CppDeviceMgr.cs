@@ -6,14 +6,12 @@ using DeviceMgr;
 
 internal static unsafe partial class Module1
 {
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [DllImport("libc", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "malloc")]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* @new(uint __ul);
 
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "")]
+    [DllImport("libc", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "free")]
     internal static extern void delete(void* p0);
 
     internal static std.StdDeviceVector* ConvertDiscoverStateToNative(void* stateObject)
