@@ -8,11 +8,11 @@ internal static unsafe partial class Module1
 {
     [DllImport("libc", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "malloc")]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void* @new(uint __ul);
+    internal static extern void* @new(uint size);
 
     [SuppressUnmanagedCodeSecurity]
     [DllImport("libc", CallingConvention = CallingConvention.Cdecl, SetLastError = true, EntryPoint = "free")]
-    internal static extern void delete(void* p0);
+    internal static extern void delete(void* pointer);
 
     internal static std.StdDeviceVector* ConvertDiscoverStateToNative(void* stateObject)
     {
@@ -42,19 +42,19 @@ internal static unsafe partial class Module1
         {
             Result* nativeResult = null;
             var ptr = (Result*)@new(72u);
-            var flag = false;
+            var success = false;
             try
             {
                 if (ptr != null)
                 {
-                    nativeResult = aat(ptr);
+                    nativeResult = ConstructResult(ptr);
                 }
 
-                flag = true;
+                success = true;
             }
             finally
             {
-                if (!flag)
+                if (!success)
                 {
                     delete(ptr);
                 }

@@ -28,7 +28,7 @@ internal static unsafe partial class Module1
         return vector->m_First + index;
     }
 
-    internal static Result* aat(Result* result)
+    internal static Result* ConstructResult(Result* result)
     {
         *result = default(Result);
         return result;
