@@ -12,7 +12,7 @@ partial class CommonManaged
     {
         if (managedResultList != null && managedResultList.Count > 0)
         {
-            std.StdResultVector * vector_ptr = (std.StdResultVector *)Module1.@new(16u);
+            std.StdResultVector * vector_ptr = (std.StdResultVector *)Module1.@new((uint)sizeof(std.StdResultVector));
 
             std.StdResultVector * result_ptr;
             bool success = false;
@@ -33,23 +33,21 @@ partial class CommonManaged
             {
                 if (!success)
                 {
-                    Module1.delete((void *)vector_ptr);
+                    Module1.delete(vector_ptr);
                 }
             }
-
-            std.StdResultVector * result_vector = result_ptr;
 
             int count = 0;
             foreach (DeviceMgr.Result managedResult in managedResultList)
             {
-                Result * nativeResult = Module1.ResizeResultVectorAndReturnElement(result_vector, (uint)count);
+                Result * nativeResult = Module1.ResizeResultVectorAndReturnElement(result_ptr, (uint)count);
 
                 ToNative(managedResult, nativeResult);
 
                 count++;
             }
 
-            return result_vector;
+            return result_ptr;
         }
 
         return null;

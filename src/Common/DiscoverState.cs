@@ -12,7 +12,7 @@ partial class DiscoverState
 
         if (managedDeviceList != null && managedDeviceList.Count > 0)
         {
-            vector_ptr = (std.StdDeviceVector *)Module1.@new(16u);
+            vector_ptr = (std.StdDeviceVector *)Module1.@new((uint)sizeof(std.StdDeviceVector));
             bool success = false;
             try
             {
@@ -31,17 +31,15 @@ partial class DiscoverState
             {
                 if (!success)
                 {
-                    Module1.delete((void *)vector_ptr);
+                    Module1.delete(vector_ptr);
                 }
             }
-
-            std.StdDeviceVector * device_vector = result_ptr;
 
             int count = 0;
 
             foreach (DeviceMgr.DiscoveredDevice managedDevice in managedDeviceList.Values)
             {
-                DiscoveredDevice * nativeDevice = Module1.ResizeDeviceVectorAndReturnElement(device_vector, (uint)count);
+                DiscoveredDevice * nativeDevice = Module1.ResizeDeviceVectorAndReturnElement(result_ptr, (uint)count);
 
                 ToNative(managedDevice, nativeDevice);
 

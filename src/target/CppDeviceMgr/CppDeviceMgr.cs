@@ -1,5 +1,4 @@
 using CppDeviceMgr;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 using DeviceMgr;
@@ -41,7 +40,7 @@ internal static unsafe partial class Module1
         if (privateException != null)
         {
             Result* nativeResult = null;
-            var ptr = (Result*)@new(72u);
+            var ptr = (Result*)@new((uint)sizeof(Result));
             var success = false;
             try
             {
